@@ -7,9 +7,7 @@ using ComLib.Extensions;
 using log4net;
 using MathNet.Numerics.Statistics;
 using MonitorCommon;
-using MonitorCommon.ActOneForm;
 using MonitorCommon.Dexcom;
-using MonitorCommon.Parser;
 using MonitorCommon.Xml;
 
 namespace ReportNotification.Notification
@@ -30,6 +28,10 @@ namespace ReportNotification.Notification
         /// events.
         /// </summary>
         private static readonly bool Datalog = false;
+        /// <summary>
+        /// Shows a text as a balloon on the program's tray icon; the program sets it.
+        /// </summary>
+        public static Action<string, System.Windows.Forms.ToolTipIcon> ShowBalloonTip;
 
         /// <summary>
         /// Отчет за 24 часа

@@ -23,7 +23,7 @@ namespace ReportNotification.Notification
             var workingArea = Screen.PrimaryScreen.WorkingArea;
             var x = workingArea.Width - Width;
             var y = workingArea.Height - Height;
-            DesktopLocation = new Point(x, y);
+            DesktopLocation = new System.Drawing.Point(x, y);
             webBrowser1.DocumentText = "<html/>";
 
             var padding = new Padding(0);

@@ -1,0 +1,7 @@
+namespace ReportNotification.Notification
+{
+    public interface IReportRenderer
+    {
+        string Render(BaseReport report);
+    }
+}
