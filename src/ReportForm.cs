@@ -24,6 +24,9 @@ namespace ReportNotification.Notification
             var x = workingArea.Width - Width;
             var y = workingArea.Height - Height;
             DesktopLocation = new System.Drawing.Point(x, y);
+            // The window handle is made here, on the thread that creates the form, so that
+            // ShowReport's Invoke from the scheduler's thread can run Show on this thread.
+            CreateHandle();
             webBrowser1.DocumentText = "<html/>";
 
             var padding = new Padding(0);
