@@ -31,9 +31,9 @@ namespace ReportNotification.Notification
                                       DefaultIfNull(report.NightValue)));
 
 
-            // The heading date comes from the latest event. Max throws when Events is empty, even
-            // though the no-data branch below would apply.
-            string date = report.Events.Max(e => e.Time).ToString(@"dddd, MMMM dd, yyyy", new CultureInfo("en-US"));
+            // The heading date comes from the latest event, or from the report's day when there is
+            // no event.
+            string date = (report.Events.Count > 0 ? report.Events.Max(e => e.Time) : report.DailyStatsDay).ToString(@"dddd, MMMM dd, yyyy", new CultureInfo("en-US"));
             String zero = "";
             String hb = "";
             String peak;
