@@ -47,10 +47,13 @@ namespace ReportNotification.Notification
 
         public void ShowReport(BaseReport report)
         {
-            webBrowser1.DocumentText = Renderer.Render(report);
-            webBrowser1.BackColor = BackColor;
-
-            // Show and Refresh go through Invoke so they run on the form's UI thread.
+            // The browser's properties, Show and Refresh go through Invoke so they run on the
+            // form's UI thread.
+            Invoke((MethodInvoker)delegate
+            {
+                webBrowser1.DocumentText = Renderer.Render(report);
+                webBrowser1.BackColor = BackColor;
+            });
             Invoke((MethodInvoker)Show);
             Invoke((MethodInvoker)Refresh);
         }
@@ -83,11 +86,13 @@ namespace ReportNotification.Notification
         {
             switch (m.Msg)
             {
-                // On a session-end query the application exits, and returning 1 agrees to end the
-                // session. The message is not passed to the base handler.
+                // On a session-end query the form stops only hiding on close, the application
+                // exits, and returning 1 agrees to end the session. The message is not passed to
+                // the base handler.
                 case WM_QUERYENDSESSION:
                     {
                         Log.Debug("Query session ending. Shutdown application.");
+                        IsPreventDispose = false;
                         Application.Exit();
                         m.Result = (IntPtr)1;
                         break;

@@ -1,3 +1,6 @@
+using System;
+using System.Threading;
+using System.Windows.Forms;
 using ReportNotification.Notification;
 using Xunit;
 
@@ -14,6 +17,19 @@ namespace ReportNotification.Tests
             public ReportForm ReportForm
             {
                 get { return Form; }
+            }
+        }
+
+        private class SessionForm : ReportForm
+        {
+            public SessionForm() : base(new DailyReportRenderer(), "Daily Upload Notification")
+            {
+            }
+
+            public void QueryEndSession()
+            {
+                var message = Message.Create(Handle, 0x0011, IntPtr.Zero, IntPtr.Zero);
+                WndProc(ref message);
             }
         }
 
@@ -38,6 +54,33 @@ namespace ReportNotification.Tests
             service.PrepareExit();
             service.ReportForm.Close();
             Assert.True(service.ReportForm.IsDisposed);
+        }
+
+        [Fact]
+        public void ShowsAReportFromTheSchedulersThreadOnTheFormsThread()
+        {
+            var service = new Service();
+            service.AddReport(new DailyReport {PatientName = "Jane Test"});
+            Control.CheckForIllegalCrossThreadCalls = true;
+            var scheduler = new Thread(service.ShowCurrent);
+            scheduler.Start();
+            while (scheduler.IsAlive)
+            {
+                Application.DoEvents();
+            }
+            Control.CheckForIllegalCrossThreadCalls = false;
+            Assert.True(service.ReportForm.Visible);
+            service.PrepareExit();
+            service.ReportForm.Close();
+        }
+
+        [Fact]
+        public void ClosesTheFormWhenTheSessionEnds()
+        {
+            var form = new SessionForm();
+            form.Show();
+            form.QueryEndSession();
+            Assert.True(form.IsDisposed);
         }
     }
 }
