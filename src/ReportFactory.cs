@@ -213,9 +213,9 @@ namespace ReportNotification.Notification
                 // 15th, readings strictly after 12:00 on the 8th are kept.
                 var start = report.LastGlucoseDate.AddDays(-days);
                 glucoseDataList = glucoseDataList.Where(data => data.DisplayTime > start).ToList();
-                // Nothing falls inside the window, so the report is marked Empty and returned
-                // without statistics.
-                if (glucoseDataList.Count == 0)
+                // Fewer than two readings inside the window give CreateAvg no points, so the report
+                // is marked Empty and returned without statistics.
+                if (glucoseDataList.Count < 2)
                 {
                     Log.Warn("No actual glucose data");
                     report.Empty = true;
