@@ -47,11 +47,12 @@ namespace ReportNotification.Notification
 
         public void ShowReport(BaseReport report)
         {
-            // The browser's properties, Show and Refresh go through Invoke so they run on the
-            // form's UI thread.
+            // The report is rendered on the caller's thread; the browser's properties, Show and
+            // Refresh go through Invoke so they run on the form's UI thread.
+            string html = Renderer.Render(report);
             Invoke((MethodInvoker)delegate
             {
-                webBrowser1.DocumentText = Renderer.Render(report);
+                webBrowser1.DocumentText = html;
                 webBrowser1.BackColor = BackColor;
             });
             Invoke((MethodInvoker)Show);
