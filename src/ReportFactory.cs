@@ -328,9 +328,9 @@ namespace ReportNotification.Notification
             var events = new List<ReportEvent>();
             // The extremum window is 29 minutes on each side of a candidate. Border comparisons
             // are strict, so a reading equal to GlucoseMin or GlucoseMax never becomes an event.
-            var ex_hypo = GetLowExtremums(points, Properties.Settings.Default.GlucoseMin, 30.Minutes().Add(-1.Minutes()));
+            var hypo = GetLowExtremums(points, Properties.Settings.Default.GlucoseMin, 30.Minutes().Add(-1.Minutes()));
             var hyper = GetHighExtremums(points, Properties.Settings.Default.GlucoseMax, 30.Minutes().Add(-1.Minutes()));
-            foreach (var p in ex_hypo)
+            foreach (var p in hypo)
             {
                 ReportEvent ev = AsEvent(ReportEvent.EventType.Normal, p);
                 // An extremum is kept only if at least 59 minutes have passed since the last
@@ -441,7 +441,7 @@ namespace ReportNotification.Notification
         public GlucoseLevel GetGlucoseLevel(PatientAppData appData, DateTime start, DateTime end)
         {
             // Used as minutes on each side of an insulin event.
-            var IOB_Timespan = Properties.Settings.Default.InsulinInterval;
+            var insulinInterval = Properties.Settings.Default.InsulinInterval;
             List<MeterData> inputList = appData.MeterDataCollection.MeterData
                  .Where(data => data.DisplayTime > start && data.DisplayTime < end).ToList();
             int bloodGlucose = 0;
@@ -467,24 +467,24 @@ namespace ReportNotification.Notification
                                                                                       data.DisplayTime > start &&
                                                                                       data.DisplayTime < end)
                                                    .ToList();
-            glucoseData.Sort((data, glucoseData1) => glucoseData1.DisplayTime.CompareTo(data.DisplayTime));
+            glucoseData.Sort((first, second) => second.DisplayTime.CompareTo(first.DisplayTime));
             // int.MaxValue marks that no reading was seen. Both variables hold the lowest reading
-            // found. maxInsGlucose covers readings inside the window around any insulin event, and
-            // maxGlucose covers the whole period.
-            int maxInsGlucose = int.MaxValue;
-            int maxGlucose = int.MaxValue;
+            // found. minInsulinGlucose covers readings inside the window around any insulin event,
+            // and minGlucose covers the whole period.
+            int minInsulinGlucose = int.MaxValue;
+            int minGlucose = int.MaxValue;
             foreach (GlucoseData gd in glucoseData)
             {
-                maxGlucose = Math.Min(maxGlucose, (int)gd.Value);
+                minGlucose = Math.Min(minGlucose, (int)gd.Value);
                 foreach (EventData ins in insulin)
                 {
                     // The window is open on both ends. With InsulinInterval 120 and insulin at
                     // 12:00, only readings after 10:00 and before 14:00 count.
-                    if (gd.DisplayTime < ins.DisplayTime.AddMinutes(IOB_Timespan))
+                    if (gd.DisplayTime < ins.DisplayTime.AddMinutes(insulinInterval))
                     {
-                        if (gd.DisplayTime > ins.DisplayTime.AddMinutes(-IOB_Timespan))
+                        if (gd.DisplayTime > ins.DisplayTime.AddMinutes(-insulinInterval))
                         {
-                            maxInsGlucose = Math.Min(maxInsGlucose, (int)gd.Value);
+                            minInsulinGlucose = Math.Min(minInsulinGlucose, (int)gd.Value);
                         }
                     }
                 }
@@ -492,16 +492,16 @@ namespace ReportNotification.Notification
             // The order is lowest reading near insulin, then lowest reading in the period. The
             // method returns null only when the period has no sensor readings and no positive
             // meter mean.
-            if (maxInsGlucose != int.MaxValue)
+            if (minInsulinGlucose != int.MaxValue)
             {
                 result.type = GlucoseLevel.Type.insulin;
-                result.value = maxInsGlucose;
+                result.value = minInsulinGlucose;
                 return result;
             }
-            if (maxGlucose != int.MaxValue)
+            if (minGlucose != int.MaxValue)
             {
                 result.type = GlucoseLevel.Type.global;
-                result.value = maxGlucose;
+                result.value = minGlucose;
                 return result;
             }
             return null;
