@@ -405,7 +405,7 @@ namespace ReportNotification.Notification
         /// </summary>
         protected List<Period> GetPeriods(DateTime begin)
         {
-            var periods = new List<Period>
+            return new List<Period>
                 {
                     new Period
                         {
@@ -428,7 +428,6 @@ namespace ReportNotification.Notification
                             end = begin.AddHours(Properties.Settings.Default.NightEnd - begin.Hour)
                         }
                 };
-            return periods;
         }
 
         /// <summary>
@@ -515,13 +514,12 @@ namespace ReportNotification.Notification
         /// <returns>Выброс</returns>
         private ReportEvent AsEvent(ReportEvent.EventType type, Point p)
         {
-            var ev = new ReportEvent
+            return new ReportEvent
                 {
                     Time = p.Time,
                     Value = (int) p.Value,
                     Type = type
                 };
-            return ev;
         }
 
         /// <summary>
