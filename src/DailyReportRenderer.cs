@@ -27,7 +27,7 @@ namespace ReportNotification.Notification
                        (String.Format("{0} {1} {2} {3}",
                                       DefaultIfNull(report.MorningValue),
                                        DefaultIfNull(report.DailyValue),
-                                      DefaultIfNull(report.EventingValue),
+                                      DefaultIfNull(report.EveningValue),
                                       DefaultIfNull(report.NightValue)));
 
 

@@ -39,7 +39,7 @@ namespace ReportNotification.Notification
         public DateTime DailyStatsDay { get; set; }
         public ReportFactory.GlucoseLevel MorningValue { get; set; }
         public ReportFactory.GlucoseLevel DailyValue { get; set; }
-        public ReportFactory.GlucoseLevel EventingValue { get; set; }
+        public ReportFactory.GlucoseLevel EveningValue { get; set; }
         public ReportFactory.GlucoseLevel NightValue { get; set; }
     }
 

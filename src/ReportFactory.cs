@@ -393,7 +393,7 @@ namespace ReportNotification.Notification
             report.DailyStatsDay = start;
             report.MorningValue = GetGlucoseLevel(appData, period[0].start, period[0].end);
             report.DailyValue = GetGlucoseLevel(appData, period[1].start, period[1].end);
-            report.EventingValue = GetGlucoseLevel(appData, period[2].start, period[2].end);
+            report.EveningValue = GetGlucoseLevel(appData, period[2].start, period[2].end);
             report.NightValue = GetGlucoseLevel(appData, period[3].start, period[3].end);
         }
 

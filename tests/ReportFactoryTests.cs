@@ -29,8 +29,8 @@ namespace ReportNotification.Tests
             Assert.Equal(104, report.MorningValue.value);
             Assert.Equal(ReportFactory.GlucoseLevel.Type.insulin, report.DailyValue.type);
             Assert.Equal(120, report.DailyValue.value);
-            Assert.Equal(ReportFactory.GlucoseLevel.Type.global, report.EventingValue.type);
-            Assert.Equal(100, report.EventingValue.value);
+            Assert.Equal(ReportFactory.GlucoseLevel.Type.global, report.EveningValue.type);
+            Assert.Equal(100, report.EveningValue.value);
             Assert.Equal(120, report.NightValue.value);
         }
 
