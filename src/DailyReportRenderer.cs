@@ -11,19 +11,19 @@ namespace ReportNotification.Notification
         {
             // Throws InvalidCastException for any report that is not a DailyReport.
             var report = (DailyReport)r;
-            string tmp = "";
+            string eventRows = "";
 
             foreach (ReportEvent e in report.Events)
             {
                 // Each event becomes one table row of type, time and value cells. Times use en-US,
                 // so month names stay English whatever the machine culture.
-                tmp += string.Format("<tr >{0} {1} {2}</tr>",
+                eventRows += string.Format("<tr >{0} {1} {2}</tr>",
                 Wrap(e.Type),
                 Wrap(e.Time.ToString(@"MMMM dd, h:mm tt", new CultureInfo("en-US"))),
                 Wrap(e.Value));
             }
 
-            String s = "Pre-Meal Glucometer " + report.DailyStatsDay.ToShortDateString() + ": <br/>" +
+            String preMeal = "Pre-Meal Glucometer " + report.DailyStatsDay.ToShortDateString() + ": <br/>" +
                        (String.Format("{0} {1} {2} {3}",
                                       DefaultIfNull(report.MorningValue),
                                        DefaultIfNull(report.DailyValue),
@@ -34,7 +34,7 @@ namespace ReportNotification.Notification
             // The heading date comes from the latest event, or from the report's day when there is
             // no event.
             string date = (report.Events.Count > 0 ? report.Events.Max(e => e.Time) : report.DailyStatsDay).ToString(@"dddd, MMMM dd, yyyy", new CultureInfo("en-US"));
-            String zero = "";
+            String noData = "";
             String hb = "";
             String peak;
             String iqr;
@@ -49,24 +49,25 @@ namespace ReportNotification.Notification
                 iqr = "Variability: " + report.Iqr.ToString("0.0");
             } else
             {
-                zero = "No glucose data available for the last 24 hours.";
+                noData = "No glucose data available for the last 24 hours.";
 
-                s = "";
+                preMeal = "";
                 peak = "";
                 iqr = "";
             }
 
             string template = Properties.Resources.Template;
             Template t = Template.Parse(template);
-            // These property names are the template's variable names, and the peak is exposed as
+            // These property names are the template's variable names: the event rows are exposed
+            // as "tmp", the pre-meal line as "s", the no-data message as "zero" and the peak as
             // "peakd". Renaming one blanks it in the output.
             Hash hash = Hash.FromAnonymousObject(new
             {
                 date,
-                tmp,
-                s,
+                tmp = eventRows,
+                s = preMeal,
                 name = report.PatientName,
-                zero,
+                zero = noData,
                 hb,
                 iqr,
                 peakd = peak
@@ -77,17 +78,17 @@ namespace ReportNotification.Notification
 
         /// <summary>
         /// Null gives "*". A blood reading prints bare, and any other type is wrapped in
-        /// parentheses, e.g. "(5.5)".
+        /// parentheses, e.g. "(95)".
         /// </summary>
-        protected string DefaultIfNull(ReportFactory.GlucoseLevel e)
+        protected string DefaultIfNull(ReportFactory.GlucoseLevel level)
         {
-            if(e == null) {
+            if(level == null) {
                 return "*";
             }
 
-            if(e.type == ReportFactory.GlucoseLevel.Type.blood)
-                return e.value.ToString(CultureInfo.InvariantCulture);
-            return "(" + e.value.ToString(CultureInfo.InvariantCulture) + ")";
+            if(level.type == ReportFactory.GlucoseLevel.Type.blood)
+                return level.value.ToString(CultureInfo.InvariantCulture);
+            return "(" + level.value.ToString(CultureInfo.InvariantCulture) + ")";
         }
 
         private static string Wrap(object s)
