@@ -19,9 +19,8 @@ namespace ReportNotification.Notification
             _title = title;
             // One form is created here and reused for every report.
             Form = new ReportForm(_reportRenderer, _title);
-            var scheduler = new Trigger {Interval = Settings.Default.NotificationIntervalMillis};
             // Each tick shows at most one queued report.
-            Scheduler.Schedule("Report", scheduler, ShowCurrent);
+            Scheduler.Schedule("Report", new Trigger {Interval = Settings.Default.NotificationIntervalMillis}, ShowCurrent);
         }
 
         public void AddReport(BaseReport report)
