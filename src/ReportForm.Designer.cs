@@ -46,7 +46,7 @@ namespace ReportNotification.Notification
             this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
             this.Text = "Daily Upload Notification";
             this.TopMost = true;
-            this.Load += new System.EventHandler(this.DailyReportForm_Load);
+            this.Load += new System.EventHandler(this.ReportForm_Load);
             this.ResumeLayout(false);
         }
 

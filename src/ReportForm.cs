@@ -59,7 +59,7 @@ namespace ReportNotification.Notification
             Invoke((MethodInvoker)Refresh);
         }
 
-        private void DailyReportForm_Load(object sender, EventArgs e)
+        private void ReportForm_Load(object sender, EventArgs e)
         {
             // Fade the window in over 500 ms and activate it.
             AnimateWindow(Handle, 500, AnimateWindowFlags.AW_ACTIVATE | AnimateWindowFlags.AW_BLEND);
