@@ -48,15 +48,15 @@ namespace ReportNotification.Notification
         public void ShowReport(BaseReport report)
         {
             // The report is rendered on the caller's thread; the browser's properties, Show and
-            // Refresh go through Invoke so they run on the form's UI thread.
+            // Refresh go through one Invoke so they run on the form's UI thread.
             string html = Renderer.Render(report);
             Invoke((MethodInvoker)delegate
             {
                 webBrowser1.DocumentText = html;
                 webBrowser1.BackColor = BackColor;
+                Show();
+                Refresh();
             });
-            Invoke((MethodInvoker)Show);
-            Invoke((MethodInvoker)Refresh);
         }
 
         private void ReportForm_Load(object sender, EventArgs e)
